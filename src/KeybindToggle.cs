@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class KeybindToggle : MonoBehaviour
+{
+    public int keybind;
+    public void Toggle()
+    {
+    }
+
+    void Awake(){
+    }
+}
