@@ -64,11 +64,11 @@ public class calcFreq
 
     void keepEnergyHistory()
     {
-        if(updateCounter == 43)
+        if(updateCounter >= 43)
         {
             removeOldest();
         }
-        energyHistory.Add(bands);
+        energyHistory.Add((float[])bands.Clone());
          updateCounter++;
     }
 
@@ -137,7 +137,7 @@ public class calcFreq
         }
         else if(tmp.Count % 2 == 0)
         {
-            medIndLow = tmp.Count/2;
+            medIndLow = tmp.Count/2 - 1;
             medIndUp = medIndLow + 1;
             med = (tmp[medIndLow] + tmp[medIndUp]) /2;
         }

@@ -178,16 +178,20 @@ public class frequency : MonoBehaviour
 
     void beatDetected()
     {
-       int val = UnityEngine.Random.Range(0, 8);
+       if (AudioManager.ownBeatmap)
+       {
+           return;
+       }
+       int val = UnityEngine.Random.Range(0, 7);
        
        // middle triple spams the screen :DD
-       while (val == 4)
+       while (val == 3)
        {
-           val = UnityEngine.Random.Range(0, 8);
+           val = UnityEngine.Random.Range(0, 7);
        }
        
        
-       Spawner.Instance.AddToBeatmap(timer, val, 0, 0);
+       Spawner.Instance.AddToBeatmap(source.time, val, 0, 0);
     }
     
     // Update is called once per frame
