@@ -219,6 +219,7 @@ public class FileManager : MonoBehaviour
 
     /// <summary>
     /// Replaces AudioManager's beatmap and sets ownBeatmap even when parsing stopped partway.
+    /// Without a map file it only clears ownBeatmap.
     /// </summary>
     public void LoadBeatmap() //similar to savefile load. read contents and store them in the audiomanager beatmap
     {
@@ -230,6 +231,8 @@ public class FileManager : MonoBehaviour
         
         if(!mapInfo.Exists){
             Debug.Log("map doesnt exist!");
+            AudioManager.ownBeatmap = false; //the shots come from the beats found in the song
+            return;
         }
 
         using (StreamReader sr = mapInfo.OpenText())
@@ -259,7 +262,7 @@ public class FileManager : MonoBehaviour
                     line++;
                 }
             }
-            catch (System.FormatException)
+            catch (System.Exception)
             {
                 Debug.LogError("wrong format!");
             }

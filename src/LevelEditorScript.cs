@@ -127,7 +127,7 @@ public class LevelEditorScript : MonoBehaviour
 
     /// <summary>
     /// After one second, turns emission off on every zone indicator except the null slot 3,
-    /// whichever key lit it.
+    /// whichever key lit it, and lets the last zone be recorded again.
     /// </summary>
     IEnumerator destroyGlow() //reset static indicator after delayed time
         {
@@ -137,6 +137,7 @@ public class LevelEditorScript : MonoBehaviour
                 indicators[i].GetComponent<MeshRenderer>().material.DisableKeyword("_EMISSION");
             }
         }
+        alreadyAdded.Clear();
     }
 
     void playSong() //play button 

@@ -51,7 +51,7 @@ public class calcFreq
                 sum += spectrum[spectrumIt];
                 spectrumIt++;
             }
-            sum = sum / spectrumIt;
+            sum = sum / count;
             bands[band] = sum * 10;
         }
     }
@@ -113,7 +113,7 @@ public class calcFreq
         {
             variance += Mathf.Pow(energyHistory[j][index] - sum, 2);
         }
-        return variance;
+        return variance / energyHistory.Count;
     }
 
     float calcMedian(int index)
@@ -174,7 +174,7 @@ public class calcFreq
             differenceMean += Mathf.Pow(energyHistory[j][index] - sum, 2);
         }
 
-        return Mathf.Sqrt(differenceMean);
+        return Mathf.Sqrt(differenceMean / energyHistory.Count);
     }
 
     public int getBeatcounter()

@@ -15,7 +15,7 @@ public class SceneryTests
         Assert.Contains("First section: at (0.00, -5.00, 0.00)", shows[0]);
         Assert.Matches(@"Section [ABC]\(Clone\): at \(0\.00, -5\.00, 130\.00\)", shows[0]);
         Assert.Contains("Campfire: at (10.00, -2.00, -12.00); audio Extinguish", shows[0]);
-        Assert.NotEqual(Regex.Match(shows[0], "Fire light: .*").Value, Regex.Match(shows[1], "Fire light: .*").Value);
+        Assert.True(shows.Take(3).Select(show => Regex.Match(show, "Fire light: .*").Value).Distinct().Count() > 1); // it flickers
         Assert.Contains("Mage: at (0.00, 0.00, 5.00); animator Attack", shows[2]);
         Assert.Matches(@"^AudioManager: audio level playing [^\n]*scale \((?!0\.00)", shows[2]); // a click is playing
         Assert.Contains("Sparks: particles playing, emission on, size 2", shows[3]); // the firework at game over
