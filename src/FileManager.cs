@@ -13,11 +13,11 @@ using System;
 public class FileManager : MonoBehaviour
 {
 
-    public static System.Collections.Generic.List<string> songNames;
+    public static List<string> songNames;
 
     public static FileManager Instance;
     private string version = "0.9a";
-    private static System.Collections.Generic.List<FileInfo> songFiles;
+    private static List<FileInfo> songFiles;
     private static string path;
     private static DirectoryInfo resources;
     private static FileInfo saveGame; //settings save file
@@ -40,8 +40,8 @@ public class FileManager : MonoBehaviour
     {
         // Default bindings must exist before CreateSave or LoadSave reads or overwrites them.
         InputManager.Instance.Startv2();
-        songFiles = new System.Collections.Generic.List<FileInfo>();
-        songNames = new System.Collections.Generic.List<string>();
+        songFiles = new List<FileInfo>();
+        songNames = new List<string>();
 
         path = Application.persistentDataPath + "/" + "GameData";
         Debug.Log("Creating Directory...");

@@ -24,9 +24,9 @@ public class LevelEditorScript : MonoBehaviour
     public List<(float time, int spawn, int enemy, int projectile)> beatmap = new List<(float time, int spawn, int enemy, int projectile)>();
 
     public AudioSource source;
-    public UnityEngine.UI.Button play;
-    public UnityEngine.UI.Button pause;
-    public UnityEngine.UI.Button quit;
+    public Button play;
+    public Button pause;
+    public Button quit;
     public TMPro.TextMeshProUGUI myText;
     [SerializeField] private KeyCode hitInput_0;
     [SerializeField] private KeyCode hitInput_1;

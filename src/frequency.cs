@@ -198,7 +198,7 @@ public class frequency : MonoBehaviour
     void Update()
     {
         timer += Time.deltaTime;
-        if (UnityEngine.Input.GetKeyDown(KeyCode.M) & resumeKeyActivated && PauseMenu.gameRunning)
+        if (Input.GetKeyDown(KeyCode.M) & resumeKeyActivated && PauseMenu.gameRunning)
         {
             AudioManager.Instance.audioSource.Play();
             resumeKeyActivated = false;
