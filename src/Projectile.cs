@@ -151,7 +151,7 @@ public class Projectile : MonoBehaviour
             doOnce = false;
             Debug.Log("Player hit2 at time " + Time.time);
             Player.Instance.Hit(damage);
-            GameObject g = Instantiate(hitBad, Spawner.Instance.indicatorPoints[zone].transform.position, hitBad.transform.rotation);
+            Instantiate(hitBad, Spawner.Instance.indicatorPoints[zone].transform.position, hitBad.transform.rotation);
             Destroy(gameObject);
 
         }
@@ -186,7 +186,7 @@ public class Projectile : MonoBehaviour
         {
             Debug.Log("perfect hit!");
             
-            GameObject g = Instantiate(hitPerfect, Spawner.Instance.indicatorPoints[zone].transform.position, hitPerfect.transform.rotation);
+            Instantiate(hitPerfect, Spawner.Instance.indicatorPoints[zone].transform.position, hitPerfect.transform.rotation);
             Player.Instance.ScoreIncrease(100);
             Player.Instance.ComboIncrease(true);
             AudioManager.Instance.PlaySoundeffectsHit(_clipHitSound);
@@ -199,7 +199,7 @@ public class Projectile : MonoBehaviour
         else
         {
             Debug.Log("okay hit...");
-            GameObject g = Instantiate(hitGood, Spawner.Instance.indicatorPoints[zone].transform.position, hitGood.transform.rotation);
+            Instantiate(hitGood, Spawner.Instance.indicatorPoints[zone].transform.position, hitGood.transform.rotation);
             Player.Instance.ScoreIncrease(10);
             AudioManager.Instance.PlaySoundeffectsHit(_clipHitSound);
 

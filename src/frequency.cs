@@ -108,7 +108,7 @@ public class frequency : MonoBehaviour
         pressText.enabled = false;
         animator.SetBool("openPopUp", true);
         animator.SetBool("closePopUp", false);
-        float accuracy = (float)(Player.Instance.PerfectHits + Player.Instance.GoodHits) / ((float)Player.Instance.TotalShots + (float)Player.Instance.Errors);
+        float accuracy = (float)(Player.Instance.PerfectHits + Player.Instance.GoodHits) / (Player.Instance.TotalShots + Player.Instance.Errors);
         accuracy = (int)(accuracy * 100);
         accuracy = accuracy / 100;
         accuracy *= 100;
@@ -138,7 +138,7 @@ public class frequency : MonoBehaviour
         float minutes = Mathf.FloorToInt(currentTime / 60);
         float seconds = Mathf.FloorToInt(currentTime % 60);
 
-        float accuracy = (float)(Player.Instance.PerfectHits + Player.Instance.GoodHits) / ((float)Player.Instance.TotalShots + (float)Player.Instance.Errors);
+        float accuracy = (float)(Player.Instance.PerfectHits + Player.Instance.GoodHits) / (Player.Instance.TotalShots + Player.Instance.Errors);
         accuracy = (int)(accuracy * 100);
         accuracy = accuracy / 100;
         accuracy *= 100;
