@@ -19,11 +19,11 @@ public class AutomaticLegacy : MonoBehaviour
     {
         float val = 0;
         song.GetSpectrumData(spectrum, 0, FFTWindow.BlackmanHarris);
-        for (int i = 0; i < 1024; i++)
+        for (int i = 0; i < spectrum.Length; i++)
         {
             val += spectrum[i];
         }
-        val /= 1024;
+        val /= spectrum.Length;
         transform.localScale = new Vector3(val * 250f, val * 250f, val * 250f);
     }
 

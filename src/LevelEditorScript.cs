@@ -132,7 +132,7 @@ public class LevelEditorScript : MonoBehaviour
     IEnumerator destroyGlow() //reset static indicator after delayed time
         {
         yield return new WaitForSeconds(1.0f);
-        for(int i = 0; i < 7; i++){
+        for(int i = 0; i < zoneInput.Length; i++){
             if(i != 3){
                 indicators[i].GetComponent<MeshRenderer>().material.DisableKeyword("_EMISSION");
             }

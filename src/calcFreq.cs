@@ -30,7 +30,7 @@ public class calcFreq
     void setBands(float[] spectrum)
     {
         int spectrumIt = 0;
-        for(int band = 0; band< 32; band++)
+        for(int band = 0; band< bands.Length; band++)
         {
             float sum = 0;
             int count = 1;
@@ -90,7 +90,7 @@ public class calcFreq
 
     bool isPeak()
     {
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < bands.Length; i++)
         {
             if (bands[i] >= (calcMean(i) + calcMedian(i) + calcVariance(i)*calcSD(i)) * 250 * calculateAverage(i))
             {
